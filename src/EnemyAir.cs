@@ -305,6 +305,11 @@ public class EnemyAir : MonoBehaviour
         {
             HPOfEnemy = 0;
         }
+        // Shot down: the aircraft's FallDown takes it from here
+        if (HPOfEnemy == 0)
+        {
+            GetComponent<FallDown>().enabled = true;
+        }
     }
     //enemy get damage from player's weapon
     public void OnHit()

@@ -925,6 +925,7 @@ public class GameManager : MonoBehaviour
 		// Time.timeScale carries over between scene loads in Unity, so it is reset to 1 whenever
 		// this scene starts.
 		Time.timeScale = 1;
+		m_Player = Player.GetComponent<vp_FPPlayerEventHandler>();
 		if (mute)
 		{
 			m_SoundButton.GetComponent<UIButton>().normalSprite = "Sounds_2";
