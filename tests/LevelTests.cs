@@ -32,6 +32,7 @@ public class LevelTests : Play
 		Assert.Equal (0.25f, Get<UISlider> ("AmmoBar").value, 3);
 		Assert.Equal ("Time: 0 : 59", Text ("OnGamePanel/Time"));
 		Assert.False (Get<AudioSource> ("Alaram").enabled);
+		Assert.Equal (Disabled, Level.levels[1].state);
 		Wait (45);
 		Assert.True (Get<AudioSource> ("Alaram").isPlaying);
 	}

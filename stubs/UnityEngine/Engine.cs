@@ -32,7 +32,7 @@ namespace UnityEngine
 		public static void Start (List<(string name, Action build)> sceneList, int scene)
 		{
 			scenes = sceneList;
-			foreach (GameObject g in all.ToList ())
+			foreach (GameObject g in all)
 				g.kept = false;
 			routines.Clear ();
 			doomed.Clear ();
