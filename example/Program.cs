@@ -107,7 +107,7 @@ public static class Program
 
 	static object Parse (string text, Type type)
 	{
-		float[] n = text.Split (',').Select (s => float.TryParse (s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0).ToArray ();
+		float N (int i) => float.Parse (text.Split (',')[i], CultureInfo.InvariantCulture);
 		if (type == typeof (GameObject))
 			return Find (text);
 		if (type == typeof (Transform))
@@ -115,9 +115,9 @@ public static class Program
 		if (type == typeof (Collision))
 			return new Collision { collider = Find (text).GetComponent<Collider> () };
 		if (type == typeof (Vector3))
-			return new Vector3 (n[0], n[1], n[2]);
+			return new Vector3 (N (0), N (1), N (2));
 		if (type == typeof (Quaternion))
-			return new Quaternion (n[0], n[1], n[2], n[3]);
+			return new Quaternion (N (0), N (1), N (2), N (3));
 		if (type.IsEnum)
 			return Enum.Parse (type, text);
 		return Convert.ChangeType (text, type, CultureInfo.InvariantCulture);
@@ -127,11 +127,10 @@ public static class Program
 	static void Show (string path)
 	{
 		Console.WriteLine ("level " + Application.loadedLevel + ", time " + Time.time.ToString ("0.00") + ", timeScale " + Time.timeScale + ", volume " + AudioListener.volume);
-		foreach (GameObject g in Engine.objects.Where (g => g.activeInHierarchy))
+		foreach (GameObject g in Engine.objects.Where (g => g.activeInHierarchy && (path == null || (Engine.Path (g) + "/").StartsWith (path + "/"))))
 		{
 			string[] shown = g.GetComponents<Component> ().Select (Display).Where (s => s != null).ToArray ();
-			if (path == null || (Engine.Path (g) + "/").StartsWith (path + "/"))
-				Console.WriteLine (Engine.Path (g) + (shown.Length > 0 ? ": " + string.Join (", ", shown) : ""));
+			Console.WriteLine (Engine.Path (g) + (shown.Length > 0 ? ": " + string.Join (", ", shown) : ""));
 		}
 	}
 

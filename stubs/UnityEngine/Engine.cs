@@ -129,15 +129,16 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			var resumable = routines.ToList ();
 			var behaviours = all.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<Behaviour> ().ToList ();
+			bool Runs (Behaviour b) => b.awoken && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
 			foreach (Behaviour b in behaviours.Where (b => !b.started))
-				if (b.awoken && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
+				if (Runs (b))
 				{
 					b.started = true;
 					if (Call (b, "Start") is IEnumerator routine)
 						StartCoroutine ((MonoBehaviour)b, routine);
 				}
 			foreach (Behaviour b in behaviours)
-				if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
+				if (b.started && Runs (b))
 					Call (b, "Update");
 			foreach (var r in resumable)
 				if (routines.Contains (r) && !(r.routine.Current is YieldInstruction wait && wait.waiting) && !r.routine.MoveNext ())
