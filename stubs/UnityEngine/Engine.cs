@@ -182,11 +182,11 @@ namespace UnityEngine
 				g.transform.parent = null;
 				foreach (GameObject part in tree)
 				{
-					part.destroyed = part.transform.destroyed = true;
+					part.destroyed = true;
 					part.components.ForEach (c => c.destroyed = true);
-					part.inScene = false;
-					all.Remove (part);
 				}
+				// Out of the scene, as a prefab is kept
+				Prefab (g);
 			}
 			else if (target is Component c && !c.destroyed)
 			{
