@@ -80,13 +80,17 @@ public static class Program
 	// Calls the method on each component that has it, as SendMessage does
 	static void Send (GameObject target, string method, string arg)
 	{
+		bool received = false;
 		foreach (Component c in target.GetComponents<Component> ())
 		{
 			MethodInfo m = Engine.Method (c.GetType (), method, arg == null ? 0 : 1);
+			received |= m != null;
 			object result = m?.Invoke (c, arg == null ? null : new[] { Parse (arg, m.GetParameters ()[0].ParameterType) });
 			if (m != null && m.ReturnType != typeof (void))
 				Console.WriteLine (method + " returned " + Format (result));
 		}
+		if (!received)
+			Console.WriteLine (method + " has no receiver");
 	}
 
 	// As the inspector would; a vp_ value is Set
@@ -126,7 +130,7 @@ public static class Program
 	// The active objects under the path, with what they show
 	static void Show (string path)
 	{
-		Console.WriteLine ("level " + Application.loadedLevel + ", time " + Time.time.ToString ("0.00") + ", timeScale " + Time.timeScale + ", volume " + AudioListener.volume);
+		Console.WriteLine ("level " + Application.loadedLevel + ", time " + Time.time.ToString ("0.00") + ", timeScale " + Time.timeScale + ", volume " + AudioListener.volume + ", controls " + GlobalSettingInfo.Sensor);
 		foreach (GameObject g in Engine.objects.Where (g => g.activeInHierarchy && (path == null || (Engine.Path (g) + "/").StartsWith (path + "/"))))
 		{
 			string[] shown = g.GetComponents<Component> ().Select (Display).Where (s => s != null).ToArray ();
