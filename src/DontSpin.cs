@@ -12,7 +12,7 @@ public class DontSpin : MonoBehaviour {
 		// Checks the raw quaternion z component every frame, not an Euler angle.
 		if (transform.rotation.z != 0) {
 
-			transform.rotation = new Quaternion(transform.rotation.x,transform.rotation.y,0,0);
+			transform.rotation = new Quaternion(transform.rotation.x,transform.rotation.y,0,transform.rotation.w);
 		}
 	}
 }

@@ -113,9 +113,9 @@ public class EnemyAir : MonoBehaviour
     //flighter dring decent
     public virtual void Descent()
     {
-        // Left as a zero quaternion unless mustCalcRotation is set, so only the frame that sets
-        // the flag slerps toward the target.
-        Quaternion quant = new Quaternion();
+        // Left as the current rotation unless mustCalcRotation is set, so only the frame that
+        // sets the flag slerps toward the target.
+        Quaternion quant = flighter.rotation;
         Accelerate();
         if (mustCalcRotation)
         {

@@ -31,7 +31,7 @@ public class FallDown : MonoBehaviour
 	float speed = 100.0f;
 
 	/// <summary>
-	/// Guards only the water branch; other non-bullet hits detonate regardless.
+	/// Set once the plane has blown up, so the timed detonation does not blow it up again.
 	/// </summary>
 	bool explosed = false;
 
@@ -111,6 +111,9 @@ public class FallDown : MonoBehaviour
 
 	void Detonate ()
 	{
+		if (explosed)
+			return;
+
 		// Stop rotating
 		rotationSpeed = Mathf.Clamp (rotationSpeed, 0.0f, Time.deltaTime);
 

@@ -712,6 +712,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		loadingScreen.SetActive(true);
+		skipButtonPressed = false;
 		StartCoroutine("LoadingScreenAppear");
 		GlobalSettingInfo.mainMenuState = GlobalSettingInfo.MainMenuState.levelselect;
 		Close(m_MainMenuPanel);

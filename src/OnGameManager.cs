@@ -184,6 +184,8 @@ public class OnGameManager : MonoBehaviour
 		// Wave is indexed from 1, so currentWave must lie in 1..Wave.Length.
 		Wave[currentWave-1].SetActive(true);
 		currentWaveStartTime = Time.time;
+		// The countdown takes this wave's limit, as Start does for the first
+		timeLimit = new float[] { 60, 90, 150, 240, 300, 400 }[currentWave-1];
 		waveCleared = false;
 		hoMove[] enemies = Wave[currentWave-1].GetComponentsInChildren<hoMove>();
 		// Each enemy gets exactly one enemyHealthBar: added if missing, otherwise re-enabled.
@@ -637,7 +639,7 @@ public class OnGameManager : MonoBehaviour
 		Open(m_StoryPanel);
 		Open(m_Typist);
 		
-		switch(currentWave+1)
+		switch(currentWave)
 		{
 		case 1:
 			m_Typist.GetComponent<UILabel>().text = texts[0];
@@ -679,8 +681,8 @@ public class OnGameManager : MonoBehaviour
 		print( currentWave);
 		m_Player.Pause.Set(false);
 		Time.timeScale = 1;
-		// The scene index is the wave plus two, so wave 1 loads scene 3.
-		Application.LoadLevel(currentWave+2);
+		// The scene index is the wave plus one, so wave 1 loads scene 2.
+		Application.LoadLevel(currentWave+1);
 	}
 	
 	public void On_Resume()
@@ -1072,7 +1074,7 @@ public class OnGameManager : MonoBehaviour
 		}
 		
 		// Pausing is blocked while a clear or failure sequence is running.
-		if( (Input.GetKey(KeyCode.Escape)) && OnGoingCleard == false )
+		if( (Input.GetKeyDown(KeyCode.Escape)) && OnGoingCleard == false )
 		{
 			OnPressed_Pause();
 		}

@@ -166,5 +166,6 @@ public class EnemyTests : Play
 		chopper.transform.rotation = Quaternion.AngleAxis (30, Vector3.forward);
 		Engine.Frame ();
 		Assert.Equal (0, chopper.transform.rotation.z);
+		Assert.Equal (1, chopper.transform.rotation.w, 3);
 	}
 }

@@ -137,6 +137,7 @@ public class LevelTests : Play
 		Assert.Equal (2000, Player.CurrentWeaponAmmoCount.Get ());
 		Assert.Equal (3, Find ("Wave2").GetComponentsInChildren<enemyHealthBar> ().Length);
 		Wait (0.4f);
+		Assert.Equal ("Time: 1 : 29", Text ("OnGamePanel/Time"));
 		Assert.Null (Find ("NextPanel2"));
 		Assert.NotNull (Find ("OnGamePanel"));
 		Get<EnemyAir> ("Wave2/Plane1").ApplyDamage (15);
@@ -148,14 +149,14 @@ public class LevelTests : Play
 	}
 
 	[Fact]
-	public void Choosing_a_level_in_a_level_briefs_the_one_after_it ()
+	public void Choosing_a_level_in_a_level_briefs_it ()
 	{
 		Start (2);
 		Level.On_Level2 ();
 		Assert.Null (Find ("BriefPanel"));
 		Level.On_Level1 ();
 		Assert.NotNull (Find ("BriefPanel"));
-		Assert.Contains ("destroy 3 aircrafts", Text ("Story Label"));
+		Assert.Contains ("destroy 2 aircrafts", Text ("Story Label"));
 		Assert.True (Get<AudioSource> ("AdvancedPlayer").isPlaying);
 	}
 

@@ -133,7 +133,7 @@ public class MenuTests : Play
 		Engine.Frame ();
 		Level.On_Start ();
 		Engine.Frame ();
-		Assert.Equal (3, Application.loadedLevel);
+		Assert.Equal (2, Application.loadedLevel);
 	}
 
 	[Fact]

@@ -191,7 +191,8 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get => up == null ? localRotation : up.rotation * localRotation;
-			set => localRotation = up == null ? value : Quaternion.Inverse (up.rotation) * value;
+			// Normalized as it is set, as the engine does
+			set => localRotation = System.Numerics.Quaternion.Normalize (up == null ? value : Quaternion.Inverse (up.rotation) * value);
 		}
 
 		public Transform root => up == null ? this : up.root;
