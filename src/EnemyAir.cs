@@ -143,14 +143,13 @@ public class EnemyAir : MonoBehaviour
     //shooting to target
     public virtual void Fire()
     {
-        GameObject bom;
         // One bullet per launcher per call; a null entry or a missing bullet prefab logs an error
         // and skips only that launcher.
         foreach (Transform launchingPad in launchers)
         {
             if (bullet != null && launchingPad != null)
             {
-                bom = Instantiate(bullet, launchingPad.position, launchingPad.rotation) as GameObject;
+                Instantiate(bullet, launchingPad.position, launchingPad.rotation);
                 if (launchParticle != null)
                 { 
                     // The launch particle emits once per bullet fired, so several launchers give
@@ -202,9 +201,8 @@ public class EnemyAir : MonoBehaviour
         Vector3 fwd = transform.TransformDirection(Vector3.forward);
         // Forward projected onto the ground plane, so the angle between it and forward is the
         // pitch whatever the heading.
-        Vector3 phone = Vector3.ProjectOnPlane(fwd, Vector3.up);
-        float angle = Vector3.Angle(phone, fwd);
-        return angle;
+        Vector3 flatForward = Vector3.ProjectOnPlane(fwd, Vector3.up);
+        return Vector3.Angle(flatForward, fwd);
     }
 
 
@@ -254,9 +252,7 @@ public class EnemyAir : MonoBehaviour
             // Returns -1 with no target, so callers must tell -1 apart from a real distance.
             return -1;
         }
-        float distance;
-        distance = Vector3.Distance(flighter.position, target.position);
-        return distance;
+        return Vector3.Distance(flighter.position, target.position);
     }
     //calculating y axis 
     public virtual float GetHeightFormTarget(Transform target)
@@ -266,10 +262,8 @@ public class EnemyAir : MonoBehaviour
             Debug.Log("Target not found");
             return -1;
         }
-        float height ;
         // Positive when the flighter is above the target, negative when below.
-        height = flighter.position.y - target.position.y;
-        return height;
+        return flighter.position.y - target.position.y;
     }
     //get angle between target and flighter , use for predicting collision
     public virtual float GetAngleBetweenTarget(Transform target)
@@ -279,12 +273,11 @@ public class EnemyAir : MonoBehaviour
             Debug.Log("no target!");
             return -1;
         }
-        float angle;
         Vector3 toward = target.position - flighter.position;
         // Height difference is dropped so only the horizontal bearing counts.
         toward.y = 0;
         Vector3 forward = flighter.TransformDirection(Vector3.forward);
-        angle = Vector3.Angle(forward, toward.normalized);
+        float angle = Vector3.Angle(forward, toward.normalized);
         Debug.Log("the angles of flighter and target is "+angle);
         return angle;
     }
@@ -315,9 +308,7 @@ public class EnemyAir : MonoBehaviour
     public void OnHit()
     {
         // Every hit costs a fixed 10 HP whatever weapon caused it.
-        float damage = 10f;
-            ApplyDamage(damage);
-        
+        ApplyDamage(10f);
     }
 
     //Calculate force to avoid object 

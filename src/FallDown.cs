@@ -83,9 +83,9 @@ public class FallDown : MonoBehaviour
 
 			// Hide Flighter model only
 			if (m_TypeOfPlane == TypeOfPlane.Flighter) {
-				MeshRenderer[] renendererComponents = GetComponentsInChildren<MeshRenderer>();
+				MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
 
-				foreach (MeshRenderer mesh in renendererComponents) {
+				foreach (MeshRenderer mesh in renderers) {
 					mesh.enabled = false;
 				}
 			}
@@ -94,9 +94,9 @@ public class FallDown : MonoBehaviour
 			// Bullets never trigger anything here.
 			return;
 		} else {
-			MeshRenderer[] renendererComponents = GetComponentsInChildren<MeshRenderer>();
+			MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
 
-			foreach (MeshRenderer mesh in renendererComponents) {
+			foreach (MeshRenderer mesh in renderers) {
 				mesh.enabled = false;
 			}
 
