@@ -181,18 +181,18 @@ public class GameManager : MonoBehaviour
 		waveCleared = false;
 		// Every object with hoMove under the wave gets an enemyHealthBar. It is added on first use
 		// and re-enabled on later runs.
-		hoMove[] tmp = Wave[currentWave-1].GetComponentsInChildren<hoMove>();
-		foreach (hoMove part in tmp)
+		hoMove[] enemies = Wave[currentWave-1].GetComponentsInChildren<hoMove>();
+		foreach (hoMove enemy in enemies)
         {
-            GameObject objInList = part.gameObject;
-            enemyHealthBar temp = objInList.GetComponent<enemyHealthBar>();
-            if (temp == null)
+            GameObject objInList = enemy.gameObject;
+            enemyHealthBar healthBar = objInList.GetComponent<enemyHealthBar>();
+            if (healthBar == null)
             {
                 objInList.AddComponent<enemyHealthBar>();
             }
             else
             {
-                temp.enabled = true;
+                healthBar.enabled = true;
             }
         }
 	}
@@ -369,12 +369,11 @@ public class GameManager : MonoBehaviour
 		healthLabel.text = "100";
 
 
-		string b = "4Gatlinggun";
 		// Every new wave starts with full health and 1000 ammo. AmmoIncluded is overwritten as
 		// well, so later SupplyAmmo calls add 1000 for each weapon.
 		AmmoIncluded = 1000;
-		m_Player.CurrentWeaponAmmoCount.Set(1000);
-		m_Player.AddAmmo.Try(new object[] { b, AmmoIncluded });
+		m_Player.CurrentWeaponAmmoCount.Set(AmmoIncluded);
+		m_Player.AddAmmo.Try(new object[] { "4Gatlinggun", AmmoIncluded });
 
 		
 		WaveCome(currentWave);
@@ -681,13 +680,13 @@ public class GameManager : MonoBehaviour
 
 		Open (m_ShopPanel);
 		Open (m_LogoMark);
-		int tmp = GlobalSettingInfo.Level;
+		int level = GlobalSettingInfo.Level;
 		// Walks down from level 6 and disables every button above the saved Level, stopping at the
 		// first unlocked one. With Level 3, buttons 6, 5 and 4 are disabled. Nothing here
 		// re-enables a button, and levels needs at least six entries.
 		for (int i = 6; i > 0; i--)
 		{
-			if (tmp < i)
+			if (level < i)
 			{
 				levels[i-1].state = UIButtonColor.State.Disabled;
 			}
@@ -979,13 +978,13 @@ public class GameManager : MonoBehaviour
 		}
 		
 		// check currentLevel
-		int tmp = GlobalSettingInfo.Level;
+		int level = GlobalSettingInfo.Level;
 		// This is the same lock pass as in On_PlayToStory, run every frame. Reading Level here
 		// also refreshes GlobalSettingInfo.currentWave from PlayerPrefs, which the On_Level checks
 		// rely on.
 		for (int i = 6; i > 0; i--)
 		{
-			if (tmp < i)
+			if (level < i)
 			{
 				levels[i-1].state = UIButtonColor.State.Disabled;
 			}

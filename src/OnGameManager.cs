@@ -192,14 +192,14 @@ public class OnGameManager : MonoBehaviour
 		foreach(hoMove enemy in enemies)
 		{
 			GameObject obj = enemy.gameObject;
-			enemyHealthBar smscript = obj.GetComponent<enemyHealthBar>();
-			if(smscript==null)
+			enemyHealthBar healthBar = obj.GetComponent<enemyHealthBar>();
+			if(healthBar==null)
 			{
 				obj.AddComponent<enemyHealthBar>();
 			}
 			else
 			{
-				smscript.enabled = true;
+				healthBar.enabled = true;
 			}
 		}
 	}
@@ -377,10 +377,9 @@ public class OnGameManager : MonoBehaviour
 		//Supply Ammo module.
 		m_Player.Health.Set(100f);
 		healthLabel.text = "100";
-		string strInventoryName = "4Gatlinggun";
 		// Each next wave starts with health 100 and 1000 more rounds for the gatling gun.
 		AmmoIncluded = 1000;
-		m_Player.AddAmmo.Try(strInventoryName, AmmoIncluded);
+		m_Player.AddAmmo.Try("4Gatlinggun", AmmoIncluded);
 
 		WaveCome(currentWave);
 		OnGoingCleard = false;
@@ -859,8 +858,7 @@ public class OnGameManager : MonoBehaviour
         
       	// Unity finds the callback by method name, so renaming Eliminate stops the tip label from
       	// closing after its 12 second fade.
-      	EventDelegate ed = new EventDelegate(this, "Eliminate");
-     	TA_script.SetOnFinished(ed);
+     	TA_script.SetOnFinished(new EventDelegate(this, "Eliminate"));
 	}
 	
 	// Update is called once per frame
@@ -888,15 +886,8 @@ public class OnGameManager : MonoBehaviour
 		float curHP = m_Player.Health.Get();
 		if(healthbar!=null)
 		{
-			if(Application.loadedLevel==4||Application.loadedLevel==5||Application.loadedLevel==6)
-			{
-				// Health is read on a 0 to 100 scale: 45 HP fills the bar to 0.45.
-				healthbar.value = curHP/100f;
-			}
-			else
-			{
-				healthbar.value = curHP/100f;
-			}
+			// Health is read on a 0 to 100 scale: 45 HP fills the bar to 0.45.
+			healthbar.value = curHP/100f;
 		}
 		
 		//Update the bullets and ammo.
@@ -905,7 +896,6 @@ public class OnGameManager : MonoBehaviour
 			m_LabelAmmo.text = m_Player.CurrentWeaponAmmoCount.Get().ToString();
 		}
 		
-		float ammoBulletCount = m_Player.CurrentWeaponAmmoCount.Get();
 		// Ammo bar is current rounds over AmmoIncluded: 250 of 1000 gives 0.25.
 		ammo_bar.value = m_Player.CurrentWeaponAmmoCount.Get()/AmmoIncluded;
 		
@@ -1000,7 +990,7 @@ public class OnGameManager : MonoBehaviour
 		if(currentWave == 1)
 		{
 			// OnGoingCleard keeps a cleared wave from timing out while its results are shown.
-			if(Time.time - currentWaveStartTime > 60 && OnGoingCleard == false)
+			if(Time.time - currentWaveStartTime > timeLimit && OnGoingCleard == false)
 			{
 				dead = true;
 				ammo = false;
@@ -1015,7 +1005,7 @@ public class OnGameManager : MonoBehaviour
 		//----------
 		else if(currentWave == 2)
 		{
-			if(Time.time - currentWaveStartTime > 90 && OnGoingCleard == false)
+			if(Time.time - currentWaveStartTime > timeLimit && OnGoingCleard == false)
 			{
 				dead = true;
 				ammo = false;
@@ -1030,7 +1020,7 @@ public class OnGameManager : MonoBehaviour
 		//----------
 		else if(currentWave == 3)
 		{
-			if(Time.time - currentWaveStartTime > 150 && OnGoingCleard == false)
+			if(Time.time - currentWaveStartTime > timeLimit && OnGoingCleard == false)
 			{
 				dead = true;
 				ammo = false;
@@ -1045,7 +1035,7 @@ public class OnGameManager : MonoBehaviour
 		//----------
 		else if(currentWave == 4)
 		{
-			if(Time.time - currentWaveStartTime > 240 && OnGoingCleard == false)
+			if(Time.time - currentWaveStartTime > timeLimit && OnGoingCleard == false)
 			{
 				dead = true;
 				ammo = false;
@@ -1060,7 +1050,7 @@ public class OnGameManager : MonoBehaviour
 		//----------
 		else if(currentWave == 5)
 		{
-			if(Time.time - currentWaveStartTime > 300 && OnGoingCleard == false)
+			if(Time.time - currentWaveStartTime > timeLimit && OnGoingCleard == false)
 			{
 				dead = true;
 				ammo = false;
